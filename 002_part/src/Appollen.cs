@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Plain serializable data holder with string fields only.
+/// </summary>
+[Serializable()]
+public class Appollen
+{
+    public string id;
+    public string title;
+    public string summary;
+    public string url;
+    public string picture;
+    public string label;
+}

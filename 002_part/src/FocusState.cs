@@ -1,0 +1,11 @@
+/// <summary>
+/// None is 0, so an unset field of this type reads as None.
+/// </summary>
+public enum FocusState
+{
+	None,
+	Focus,
+	Act,
+	Wait,
+	UnFocus
+}
