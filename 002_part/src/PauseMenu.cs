@@ -98,6 +98,7 @@ public class PauseMenu : MonoBehaviour
 	
 	void OpenTutorial()
 	{
+		TutorialPages.TP.OpenPage(RULES_MATCHTHREE.RM3.iLevel);
 	}
 	
 	void MainMenu()
@@ -117,7 +118,10 @@ public class PauseMenu : MonoBehaviour
 	
 	void RestartGame()
 	{
-		
+		Sound.S.Play(Sound.S.acButton);
+		Sound.S.ResumeMusic();
+		RULES_MATCHTHREE.RM3.UnPauseGame();
+		RULES_MATCHTHREE.RM3.StartGame();
 	}
 	
 	void ResumeGame()
