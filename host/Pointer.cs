@@ -50,23 +50,32 @@ public static class Pointer
 	/// </summary>
 	public static bool Tap(int column, int row)
 	{
-		MATCHTHREE m3 = MATCHTHREE.M3;
-		if (Camera.main == null || m3.goPlayGrid == null || column < 0 || row < 0 || column >= m3.iRows || row >= m3.iColumns)
-		{
-			Console.WriteLine("No board cell " + column + " " + row);
-			return false;
-		}
-		Press(m3.goPlayGrid[column * m3.iColumns + row].transform.position);
+		Vector3? v3 = Cell(column, row);
+		if (v3 == null) return false;
+		Press(v3.Value);
 		Release();
 		return true;
 	}
 
 	/// <summary>
-	/// Presses on the object, moves in steps to the world point, holds there a frame, releases.
+	/// The world point of a board cell, or null with the reason printed.
 	/// </summary>
-	public static bool Drag(string name, float x, float y)
+	public static Vector3? Cell(int column, int row)
 	{
-		Vector3? v3 = Find(name);
+		MATCHTHREE m3 = MATCHTHREE.M3;
+		if (Camera.main == null || m3 == null || m3.goPlayGrid == null || column < 0 || row < 0 || column >= m3.iRows || row >= m3.iColumns)
+		{
+			Console.WriteLine("No board cell " + column + " " + row);
+			return null;
+		}
+		return m3.goPlayGrid[column * m3.iColumns + row].transform.position;
+	}
+
+	/// <summary>
+	/// Presses at the point, moves in steps to the world point, holds there a frame, releases.
+	/// </summary>
+	public static bool Drag(Vector3? v3, float x, float y)
+	{
 		if (v3 == null) return false;
 		Vector3 v3To = new Vector3(x, y, v3.Value.z);
 		for (int i = 0; i <= 10; i++) Press(Vector3.Lerp(v3.Value, v3To, i / 10f));

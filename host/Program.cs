@@ -36,14 +36,17 @@ public static class Program
 			{
 				case "click": Pointer.Click(w[1]); break;
 				case "tap": Pointer.Tap(int.Parse(w[1]), int.Parse(w[2])); break;
-				case "drag": Pointer.Drag(w[1], Number(w[2]), Number(w[3])); break;
+				case "drag":
+					if (w.Length > 4) Pointer.Drag(Pointer.Cell(int.Parse(w[1]), int.Parse(w[2])), Number(w[3]), Number(w[4]));
+					else Pointer.Drag(Pointer.Find(w[1]), Number(w[2]), Number(w[3]));
+					break;
 				case "wait": Engine.Run(Number(w[1])); break;
 				case "pause": Engine.SendApplicationPause(true); break;
 				case "resume": Engine.SendApplicationPause(false); break;
 				case "show": break;
 				case "quit": return false;
 				default:
-					Console.WriteLine("Commands: click NAME, tap COLUMN ROW, drag NAME X Y, wait SECONDS, pause, resume, show, quit");
+					Console.WriteLine("Commands: click NAME, tap COLUMN ROW, drag NAME X Y, drag COLUMN ROW X Y, wait SECONDS, pause, resume, show, quit");
 					return true;
 			}
 		}

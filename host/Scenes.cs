@@ -551,7 +551,7 @@ public static class Scenes
 		rmc.trRoadMap = Art("RoadMap", null, 0, 0, 1).transform;
 		rmc.rbRoadMap = rmc.trRoadMap.gameObject.AddComponent<Rigidbody>();
 		rmc.rbRoadMap.isKinematic = true;
-		rmc.rbRoadMap.drag = 2;
+		rmc.rbRoadMap.drag = 5;
 		rmc.reBumperTop = Art("BumperTop", rmc.trRoadMap, 0, 21, 0);
 		rmc.reBumperTop.transform.localScale = new Vector3(10, 1, 1);
 		rmc.reBumperBot = Art("BumperBottom", rmc.trRoadMap, 0, -6, 0);

@@ -121,6 +121,9 @@ public class PauseMenu : MonoBehaviour
 		Sound.S.Play(Sound.S.acButton);
 		Sound.S.ResumeMusic();
 		RULES_MATCHTHREE.RM3.UnPauseGame();
+		
+		// The board's blocks go first, as MainMenu does, while they still listen for the event.
+		E.e.EventCheck("RemoveBlocksEvent");
 		RULES_MATCHTHREE.RM3.StartGame();
 	}
 	
