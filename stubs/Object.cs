@@ -100,11 +100,14 @@ namespace UnityEngine
 			return c;
 		}
 
+		/// <summary>
+		/// A destroyed object still hands out its components, so stale handlers do no harm.
+		/// </summary>
 		public T GetComponent<T>() where T : Component
 		{
 			foreach (Component c in components)
 			{
-				if (c is T && !c.bDestroyed) return (T)c;
+				if (c is T) return (T)c;
 			}
 			return null;
 		}

@@ -18,6 +18,7 @@ public static class Play
 		PlayerPrefs.DeleteAll();
 		if (iSavedLevel > 0) PlayerPrefs.SetInt("ILevel", iSavedLevel);
 		GLOBAL.IPhase = 0;
+		Block.iBlocksMoving = 0;
 		Time.timeScale = 1;
 		Input.bMouseHeld = false;
 		Upsight.calls.Clear();
