@@ -94,7 +94,7 @@ public static class Program
 		foreach (GameObject go in Engine.Objects)
 		{
 			TextMesh tm = go.GetComponent<TextMesh>();
-			if (tm != null && go.activeInHierarchy && (go.renderer == null || go.renderer.enabled) && tm.text != "" && !go.name.EndsWith("Shadow"))
+			if (tm != null && go.activeInHierarchy && (go.renderer == null || go.renderer.enabled) && tm.text != "")
 			{
 				sb.Append("\n  " + go.name + ": " + tm.text.Replace("\n", " / "));
 			}
