@@ -54,6 +54,7 @@ public static class Scenes
 		re.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.6f, .8f, .2f);
 		Button3D b = re.gameObject.AddComponent<Button3D>();
 		b.bSendMessage = bSendMessage;
+		b.sEventFired = "";
 		return b;
 	}
 
@@ -280,11 +281,11 @@ public static class Scenes
 		pm.RestartButton = Button("RestartButton", trPause, fButtonX, 0, false);
 		pm.TutorialButton = Button("TutorialButton", trPause, fButtonX, -1, false);
 		pm.MainMenuButton = new Button3D[] { Button("MainMenuButton", trPause, fButtonX, -2, false), retryMainMenu, resultsMainMenu };
-		pm.SoundSlider = BuildSlider("Sound", trPause, -1);
-		pm.MusicSlider = BuildSlider("Music", trPause, -3);
-		pm.reSFXOff = Art("SoundOffIcon", trPause, 5.5f, -1, 0);
+		pm.SoundSlider = BuildSlider("Sound", trPause, -5.5f);
+		pm.MusicSlider = BuildSlider("Music", trPause, -6.5f);
+		pm.reSFXOff = Art("SoundOffIcon", trPause, -4.3f, -5.5f, 0);
 		pm.reSFXOff.enabled = false;
-		pm.reMusicOff = Art("MusicOffIcon", trPause, 5.5f, -3, 0);
+		pm.reMusicOff = Art("MusicOffIcon", trPause, -4.3f, -6.5f, 0);
 		pm.reMusicOff.enabled = false;
 
 		Transform trWin = Window("GameWin", "The ark is built!");
@@ -358,17 +359,19 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A track whose left end is its origin, with the handle as the slider's own button.
+	/// A track left of the board whose left end is its origin, with the handle as the slider's own
+	/// button.
 	/// </summary>
 	static Slider BuildSlider(string name, Transform parent, float y)
 	{
-		Transform trTrack = Make(name + "SliderTrack", parent, 0, y, 0).transform;
+		Transform trTrack = Make(name + "SliderTrack", parent, -4, y, 0).transform;
 		Slider s = Make<Slider>(name + "SliderHandle", trTrack, 0, 0, 0);
 		s.gameObject.AddComponent<Renderer>();
 		s.gameObject.AddComponent<BoxCollider>().size = new Vector3(.6f, .6f, .2f);
 		s.myButton = s.gameObject.AddComponent<Button3D>();
+		s.myButton.sEventFired = "";
 		s.trLeft = Make(name + "SliderLeft", trTrack, 0, 0, 0).transform;
-		s.trRight = Make(name + "SliderRight", trTrack, 5, 0, 0).transform;
+		s.trRight = Make(name + "SliderRight", trTrack, 3, 0, 0).transform;
 		return s;
 	}
 
@@ -379,6 +382,7 @@ public static class Scenes
 		BlockContols bc = goGem.AddComponent<BlockContols>();
 		goGem.AddComponent<BoxCollider>().size = new Vector3(.9f, .9f, .9f);
 		Button3D b = goGem.AddComponent<Button3D>();
+		b.sEventFired = "";
 		b.bSendMessage = true;
 		b.bSendMessageDown = true;
 		bc._Block = block;

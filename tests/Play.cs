@@ -15,6 +15,9 @@ public static class Play
 	public static void Start(int iSavedLevel = 0, string scene = Scenes.sMatchThree)
 	{
 		Console.SetOut(TextWriter.Null);
+		// A scene loaded at the end of the last test starts first, so the handlers it left on
+		// static events are whole.
+		Engine.Frame();
 		PlayerPrefs.DeleteAll();
 		if (iSavedLevel > 0) PlayerPrefs.SetInt("ILevel", iSavedLevel);
 		GLOBAL.IPhase = 0;
@@ -38,8 +41,17 @@ public static class Play
 		Click(iLevel == 1 ? "OpenNewStoryChoiceButton" : "StoryGameButton");
 		Until(() => Window == "NextLevelMenu");
 		Click("NextLevelButton");
-		Until(() => M3.GSM3_Current == GameStateM3.Play && Block.iBlocksMoving == 0 && RULES_MATCHTHREE.RM3.bShowedTutorial);
+		Ready();
 		if (Window != null && Window.StartsWith("Tutorial")) Click(Window + "Close");
+	}
+
+	/// <summary>
+	/// Waits for the level's first settle with the tutorial check done and the board in play.
+	/// </summary>
+	public static void Ready()
+	{
+		Until(() => RULES_MATCHTHREE.RM3.bShowedTutorial && M3.GSM3_Current == GameStateM3.Play);
+		Settle();
 	}
 
 	public static MATCHTHREE M3 { get { return MATCHTHREE.M3; } }
