@@ -445,7 +445,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Levels 0 to 26: 7 cells a column, small goals, floods on every third level from 3.
+	/// Levels 0 to 26: 7 cells a column, small goals, few moves on level 9, floods on every third
+	/// level from 3.
 	/// </summary>
 	static GameBalance_MATCHTHREE BuildBalance()
 	{
@@ -476,7 +477,7 @@ public static class Scenes
 			gb.iGatherThisAmount_0[i] = 2;
 			gb.iGatherThisAmount_1[i] = 2;
 			gb.iGatherThisAmount_2[i] = 2;
-			gb.iMoves[i] = i == 4 ? 40 : 20;
+			gb.iMoves[i] = i == 4 ? 40 : i == 9 ? 6 : 20;
 			gb.bMiniFlood[i] = i >= 3 && i % 3 == 0;
 			gb.fMiniFloodInterval[i] = 20;
 			gb.iMainItemPercentage[i] = 60;
