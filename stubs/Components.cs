@@ -22,8 +22,6 @@ namespace UnityEngine
 			if (colors == null) colors = new Dictionary<string, Color>();
 			colors[propertyName] = color;
 		}
-
-		public Color GetColor(string propertyName) { return colors[propertyName]; }
 	}
 
 	public class Renderer : Component

@@ -416,8 +416,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime;
 		public static float timeScale = 1;
-
-		public static float time { get { return (float)Engine.dTime; } }
 	}
 
 	public static class Screen
