@@ -251,54 +251,37 @@ namespace UnityEngine
 	/// </summary>
 	public class Transform : Component
 	{
-		Vector3 v3LocalPosition;
-		Quaternion qLocalRotation = Quaternion.identity;
-		Vector3 v3LocalScale = Vector3.one;
 		[NonSerialized] Transform trParent;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
 
-		public Vector3 localPosition
-		{
-			get { return v3LocalPosition; }
-			set { v3LocalPosition = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return qLocalRotation; }
-			set { qLocalRotation = value; }
-		}
+		public Vector3 localPosition { get; set; }
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Quaternion rotation
 		{
-			get { return qLocalRotation; }
-			set { qLocalRotation = value; }
-		}
-
-		public Vector3 localScale
-		{
-			get { return v3LocalScale; }
-			set { v3LocalScale = value; }
+			get { return localRotation; }
+			set { localRotation = value; }
 		}
 
 		public Vector3 lossyScale
 		{
-			get { return trParent == null ? v3LocalScale : Vector3.Scale(trParent.lossyScale, v3LocalScale); }
+			get { return trParent == null ? localScale : Vector3.Scale(trParent.lossyScale, localScale); }
 		}
 
 		public Vector3 position
 		{
-			get { return trParent == null ? v3LocalPosition : trParent.position + Vector3.Scale(trParent.lossyScale, v3LocalPosition); }
+			get { return trParent == null ? localPosition : trParent.position + Vector3.Scale(trParent.lossyScale, localPosition); }
 			set
 			{
 				if (trParent == null)
 				{
-					v3LocalPosition = value;
+					localPosition = value;
 					return;
 				}
 				Vector3 s = trParent.lossyScale;
 				Vector3 d = value - trParent.position;
-				v3LocalPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+				localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 			}
 		}
 
