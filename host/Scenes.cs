@@ -339,10 +339,17 @@ public static class Scenes
 		beMap.sEvent = new string[] { "LevelSelect", "" };
 		beMap.bChangeScene = true;
 		beMap.sScene = sRoadMap;
-		Button("WebsiteButton", trMenu, 3, -4, true).gameObject.AddComponent<GoToWebsite>().url = "https://www.example.com/";
-		ButtonEvent beNews = Button("NewsButton", trMenu, 3, -5, true).gameObject.AddComponent<ButtonEvent>();
+		// The links sit in a group, closed at the start, that the More button opens.
+		WindowGroup wg = trMenu.gameObject.AddComponent<WindowGroup>();
+		wg.OpenButton = Button("MoreButton", trMenu, 3, -4, false);
+		wg.goChildGroup = Make("MoreGroup", trMenu, 6, -4, 0);
+		wg.goChildGroup.SetActive(false);
+		Transform trMore = wg.goChildGroup.transform;
+		Button("WebsiteButton", trMore, 0, 0, true).gameObject.AddComponent<GoToWebsite>().url = "https://www.example.com/";
+		ButtonEvent beNews = Button("NewsButton", trMore, 0, -1, true).gameObject.AddComponent<ButtonEvent>();
 		beNews.bOpenURL = true;
 		beNews.sURL = "https://www.example.com/news";
+		wg.CloseButton = Button("MoreCloseButton", trMore, 0, -2, false);
 
 		SettingsBar sb = Button("SettingsBarButton", trMenu, -3, -6, true).gameObject.AddComponent<SettingsBar>();
 		sb.goSettingsBar = Make("SettingsBar", trMenu, -3, -4.5f, 0);
@@ -396,6 +403,9 @@ public static class Scenes
 		fp.acEffectDist = Curve(0, 0, .5f, 1, 3, 0);
 		fp.acDistStrength = Curve(0, 1, 1, 0);
 		block.goTexture = Art("GemTexture", goArt.transform, 0, 0, 0).gameObject;
+		GemFlare gf = Art("GemFlare", goArt.transform, 0, 0, -.05f).gameObject.AddComponent<GemFlare>();
+		gf.cStart = Color.white;
+		gf.cEnd = Color.clear;
 		block.goTextPlus = Text("GemBonus", goGem.transform, 0, -.3f, "").gameObject;
 		block.goTextPlus.SetActive(false);
 		block.goX = Art("GemX", goGem.transform, 0, 0, -.1f).gameObject;

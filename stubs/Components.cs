@@ -22,6 +22,8 @@ namespace UnityEngine
 			if (colors == null) colors = new Dictionary<string, Color>();
 			colors[propertyName] = color;
 		}
+
+		public Color GetColor(string propertyName) { return colors[propertyName]; }
 	}
 
 	public class Renderer : Component

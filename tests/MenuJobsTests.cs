@@ -193,6 +193,7 @@ public class MenuJobsTests
 	public void LinksOpenUrlsRoadMapFiresEventAndMissionIconReloads()
 	{
 		Play.Start();
+		Play.Click("MoreButton");
 		Play.Click("WebsiteButton");
 		Assert.Equal("https://www.example.com/", Application.lastURL);
 		Play.Click("NewsButton");
@@ -216,6 +217,17 @@ public class MenuJobsTests
 		Play.Ready();
 		Assert.All(Play.M3.goBlocks, go => Assert.True(go != null));
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void WindowGroupOpensAndClosesItsChildGroup()
+	{
+		Play.Start();
+		Assert.Null(GameObject.Find("NewsButton"));
+		Play.Click("MoreButton");
+		Assert.NotNull(GameObject.Find("NewsButton"));
+		Play.Click("MoreCloseButton");
+		Assert.Null(GameObject.Find("NewsButton"));
 	}
 
 	[Fact]
@@ -260,6 +272,7 @@ public class MenuJobsTests
 	{
 		Play.Level(1);
 		Assert.Equal(UI3D.U.v3ScreenLeft.x, GameObject.Find("LeftHUD").transform.position.x);
+		Renderer reFlare = GameObject.Find("GemFlare").renderer;
 		Swap(0);
 		GameObject goRock = null;
 		Play.Until(() => (goRock = GameObject.Find("RockParticles(Clone)")) != null, 2);
@@ -271,6 +284,7 @@ public class MenuJobsTests
 		Play.Wait(.7f);
 		Assert.True(goPopUp == null);
 		Assert.Equal(3, trCam.position.x);
+		Assert.Equal(Color.clear, reFlare.material.GetColor("_TintColor"));
 	}
 
 	[Fact]
