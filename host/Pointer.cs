@@ -36,26 +36,23 @@ public static class Pointer
 		return go.transform.position + (box == null ? Vector3.zero : Vector3.Scale(go.transform.lossyScale, box.center));
 	}
 
-	public static bool Click(string name)
+	/// <summary>
+	/// A press and release at the point; false when there is none.
+	/// </summary>
+	static bool PressRelease(Vector3? v3)
 	{
-		Vector3? v3 = Find(name);
 		if (v3 == null) return false;
 		Press(v3.Value);
 		Release();
 		return true;
 	}
 
+	public static bool Click(string name) { return PressRelease(Find(name)); }
+
 	/// <summary>
 	/// A press and release on the board cell; 0 0 is the top left.
 	/// </summary>
-	public static bool Tap(int column, int row)
-	{
-		Vector3? v3 = Cell(column, row);
-		if (v3 == null) return false;
-		Press(v3.Value);
-		Release();
-		return true;
-	}
+	public static bool Tap(int column, int row) { return PressRelease(Cell(column, row)); }
 
 	/// <summary>
 	/// The world point of a board cell, or null with the reason printed.

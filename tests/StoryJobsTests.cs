@@ -31,8 +31,8 @@ public class StoryJobsTests
 			for (int r = 0; r < Play.M3.iColumns; r++)
 			{
 				Block b = Play.Gem(c, r);
-				int n = b.iGemNumber;
 				if (b == null || b.transform.position != new Vector3(c, -r, 0)) return false;
+				int n = b.iGemNumber;
 				if (r > 1 && n == Play.Gem(c, r - 1).iGemNumber && n == Play.Gem(c, r - 2).iGemNumber) return false;
 				if (c > 1 && n == Play.Gem(c - 1, r).iGemNumber && n == Play.Gem(c - 2, r).iGemNumber) return false;
 			}

@@ -22,9 +22,10 @@ public class TextSize
 			float fWidest = 0;
 			foreach(string sLine in tm.text.Split('\n'))
 			{
-				if(GetWidth(sLine) > fWidest)
+				float fLine = GetWidth(sLine);
+				if(fLine > fWidest)
 				{
-					fWidest = GetWidth(sLine);
+					fWidest = fLine;
 				}
 			}
 			return fWidest;
