@@ -332,6 +332,7 @@ namespace UnityEngine
 				mb.bOn = false;
 				Call(mb, "OnDisable");
 			}
+			if (mb.bAwoken) Call(mb, "OnDestroy");
 		}
 
 		internal static GameObject Copy(GameObject original, Vector3 position, Quaternion rotation)

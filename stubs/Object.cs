@@ -207,8 +207,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Awake, OnEnable, Start, Update, FixedUpdate, OnDisable and OnApplicationPause are found by
-	/// name, private ones too. Invokes and coroutines run on game time.
+	/// Awake, OnEnable, Start, Update, FixedUpdate, OnDisable, OnDestroy and OnApplicationPause are
+	/// found by name, private ones too. Invokes and coroutines run on game time.
 	/// </summary>
 	public class MonoBehaviour : Behaviour
 	{

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +66,8 @@ public class MenuJobsTests
 	public void PauseMenuPausesResumesAndLeavesToMainMenu()
 	{
 		Play.Level(2);
+		PauseMenu.PM.gameObject.SetActive(false);
+		PauseMenu.PM.gameObject.SetActive(true);
 		Play.Click("PauseMenuButton");
 		Assert.Equal("PauseMenu", Play.Window);
 		Assert.False(Sound.S.ASMusic.isPlaying);
@@ -162,11 +166,12 @@ public class MenuJobsTests
 		Play.Click("GoalsClose");
 		Assert.Null(Play.Window);
 		Assert.True(RM3.timer.bKeepTime);
-		Play.Start(1);
+		Play.Start(2);
 		Play.Click("EndlessGameButton");
 		Play.Until(() => RM3.bShowedTutorial);
 		Play.Wait(1);
 		Assert.Equal("Endless", Play.Window);
+		Assert.False(RM3.timer.bKeepTime);
 	}
 
 	[Fact]
@@ -213,10 +218,34 @@ public class MenuJobsTests
 		Assert.Equal(Scenes.sRoadMap, Application.loadedLevelName);
 		Play.Click("MissionIcon");
 		Assert.Equal(Scenes.sMatchThree, Application.loadedLevelName);
+		Assert.Equal(4, LevelStartTargets().Count(t => (Object)t != null));
+		Assert.Equal(4, LevelStartTargets().Length);
 		Play.Click("EndlessGameButton");
 		Play.Ready();
 		Assert.All(Play.M3.goBlocks, go => Assert.True(go != null));
 		Assert.Empty(Engine.errors);
+	}
+
+	// The targets of the handlers on the static level-start event.
+	static object[] LevelStartTargets()
+	{
+		object d = typeof(RULES_MATCHTHREE).GetField("dOnLevelStart", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		return ((System.Delegate)d).GetInvocationList().Select(h => h.Target).ToArray();
+	}
+
+	[Fact]
+	public void LevelStartReachesEachLiveComponentOnce()
+	{
+		Play.Level(1);
+		GLOBAL.ILevel = 3;
+		Play.Click("PauseMenuButton");
+		Play.Click("MainMenuButton");
+		Play.Click("StoryGameButton");
+		Play.Until(() => Play.Window == "NextLevelMenu");
+		Play.Click("NextLevelButton");
+		Play.Until(() => GameObject.Find("MoveMeter") != null);
+		Assert.Equal(4, LevelStartTargets().Distinct().Count());
+		Assert.Equal(4, LevelStartTargets().Length);
 	}
 
 	[Fact]
@@ -272,6 +301,8 @@ public class MenuJobsTests
 	{
 		Play.Level(1);
 		Assert.Equal(UI3D.U.v3ScreenLeft.x, GameObject.Find("LeftHUD").transform.position.x);
+		UIPlacement centre = new GameObject("Centre").AddComponent<UIPlacement>();
+		centre.PT = PlacementType.Center;
 		Renderer reFlare = GameObject.Find("GemFlare").renderer;
 		Swap(0);
 		GameObject goRock = null;
@@ -284,6 +315,7 @@ public class MenuJobsTests
 		Play.Wait(.7f);
 		Assert.True(goPopUp == null);
 		Assert.Equal(3, trCam.position.x);
+		Assert.Equal(3, centre.transform.position.x, 3);
 		Assert.Equal(Color.clear, reFlare.material.GetColor("_TintColor"));
 	}
 

@@ -68,8 +68,8 @@ public class RulesTests
 		Assert.Equal(new[] { 27, 4, 6, 2 }, Rec(m3.HorizontalChains[0]));
 		Assert.Equal(new[] { 35, 3, 0, 3 }, Rec(m3.HorizontalChains[1]));
 		Assert.Equal(0, m3.VerticalChains[2].Length + m3.HorizontalChains[2].Length);
-		// a replaced prefix keeps the power-up it queued
-		Assert.Equal(new[] { 4, 2, 2, 3, 1, 1, 1, -1 }, m3.iChains[0..8]);
+		// a replaced prefix gives up the power-up it queued, so each chain keeps one
+		Assert.Equal(new[] { 4, 2, 3, 1 }, System.Array.FindAll(m3.iChains, g => g != -1));
 		Assert.True(m3.bFoundChain);
 	}
 

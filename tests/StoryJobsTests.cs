@@ -161,6 +161,13 @@ public class StoryJobsTests
 		Assert.Equal(other, Play.Gem(4, 3));
 		Assert.Equal(new Vector3(3, -3, 0), held.transform.position);
 		Assert.Equal("19", Moves);
+		// held and dragged up off the board, then onto its neighbour: that neighbour is the second pick
+		held = Play.Gem(3, 0);
+		for (int i = 0; i <= 4; i++) Pointer.Press(new Vector3(3, i * .2f, 0));
+		Pointer.Press(new Vector3(4, 0, 0));
+		Assert.Equal(held, Play.M3.SelectedBlock1);
+		Assert.Equal(Play.Gem(4, 0), Play.M3.SelectedBlock2);
+		Pointer.Release();
 		Assert.Empty(Engine.errors);
 	}
 
@@ -336,6 +343,10 @@ public class StoryJobsTests
 		Play.Until(() => row.TrueForAll(b => b == null), 3);
 		Play.Settle();
 		Assert.Equal("17", Moves);
+		// a flood that takes the last move ends the level and the timer stays stopped
+		RULES_MATCHTHREE.RM3.iMovesLeft = 1;
+		Play.Until(() => Play.Window == "RetryMenu", 21);
+		Assert.False(RULES_MATCHTHREE.RM3.timer.bKeepTime);
 		Assert.Empty(Engine.errors);
 	}
 }

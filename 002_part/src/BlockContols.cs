@@ -51,9 +51,9 @@ public class BlockContols : MonoBehaviour
                     GetDirection(v3InitialMousePos);
                 }
 
-                // Distance uses this tile's grid slot, not its dragged position, so a preview
+                // Distance uses both tiles' grid slots, not their dragged positions, so a preview
                 // offset cannot change adjacency.
-                float fDistBetweenBlocks = Vector3.Distance(_Block.v3GridPosition, MATCHTHREE.M3.SelectedBlock1.gameObject.transform.position);
+                float fDistBetweenBlocks = Vector3.Distance(_Block.v3GridPosition, MATCHTHREE.M3.SelectedBlock1.v3GridPosition);
 
                 if (MATCHTHREE.M3.SelectedBlock1 != _Block)
                 {

@@ -6,9 +6,16 @@ public class ChainText : MonoBehaviour
 
     void OnEnable()
     {
-        // Subscribed on enable and never removed, so the handler can fire after disable; bDead
-        // stops a second Destroy.
+        // Removed before it is added, so enabling again leaves one handler. It stays after
+        // disable, so the handler can still fire; bDead stops a second Destroy, and OnDestroy
+        // takes it off.
+        E.OnDestroyBlocksEvent -= DestroyBlockEvent;
         E.OnDestroyBlocksEvent += DestroyBlockEvent;
+    }
+
+    void OnDestroy()
+    {
+        E.OnDestroyBlocksEvent -= DestroyBlockEvent;
     }
 
     private void DestroyBlockEvent()

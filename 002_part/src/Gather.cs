@@ -60,8 +60,15 @@ public class Gather : MonoBehaviour
 
     void OnEnable()
     {
-        // Goals are rebuilt at every level start; subscribed on enable and never removed.
+        // Goals are rebuilt at every level start; removed before it is added, so enabling again
+        // leaves one handler, and OnDestroy takes it off.
+        RULES_MATCHTHREE.dOnLevelStart -= Reset;
         RULES_MATCHTHREE.dOnLevelStart += Reset;
+    }
+
+    void OnDestroy()
+    {
+        RULES_MATCHTHREE.dOnLevelStart -= Reset;
     }
 
     public void Reset(int iLevel)

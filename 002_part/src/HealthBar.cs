@@ -21,9 +21,19 @@ public class HealthBar : MonoBehaviour
 		RM3= RULES_MATCHTHREE.RM3;
 	}
 	
+	/// <summary>
+	/// Removed before it is added, so the Reset that shows the bar again leaves one handler. It
+	/// stays while the bar is hidden, and OnDestroy takes it off.
+	/// </summary>
 	void OnEnable()
 	{
+		RULES_MATCHTHREE.dOnLevelStart -= Reset;
 		RULES_MATCHTHREE.dOnLevelStart += Reset;
+	}
+	
+	void OnDestroy()
+	{
+		RULES_MATCHTHREE.dOnLevelStart -= Reset;
 	}
 	
 	/// <summary>

@@ -27,6 +27,7 @@ public class LerpTest : MonoBehaviour
 			if ( fTimer >= 1 )
 			{
 				fTimer = 0;
+				fExponent = 0;
 				bGo = false;
 			}
 		}

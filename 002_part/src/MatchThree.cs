@@ -139,9 +139,15 @@ public class MATCHTHREE : MonoBehaviour
 
 	void OnEnable()
 	{
-		// Static event subscription with no matching removal; enabling the object twice makes
-		// Reset run twice per level start.
+		// Removed before it is added, so enabling the object again leaves one handler; OnDestroy
+		// takes it off for good.
+		RULES_MATCHTHREE.dOnLevelStart -= Reset;
 		RULES_MATCHTHREE.dOnLevelStart += Reset;
+	}
+	
+	void OnDestroy()
+	{
+		RULES_MATCHTHREE.dOnLevelStart -= Reset;
 	}
 	#endregion
 	
@@ -869,7 +875,7 @@ public class MATCHTHREE : MonoBehaviour
 			int iNextCol = (int)goBlocks[i].GetComponent<Block>().v2GridPos.x;
 			// The same run is found again from each longer end, e.g. a run of 4 is first recorded
 			// as 3 ending at i-1. When the last recorded chain is that shorter prefix in the same
-			// column, it is reset and replaced by this longer one.
+			// column, it is reset and replaced by this longer one, and its queued power-up goes.
 			if(iChainStartVertical_Index -1 >= 0)
 			{
 				int lastvIndex = VerticalChains[iChainStartVertical_Index-1].Index;
@@ -881,6 +887,7 @@ public class MATCHTHREE : MonoBehaviour
 					{
 						VerticalChains[iChainStartVertical_Index-1].Reset(VerticalChains[iChainStartVertical_Index-1]);
 						iChainStartVertical_Index--;
+						iChains[System.Array.IndexOf(iChains, iGemType)] = -1;
 					}
 				}
 			}
@@ -904,19 +911,25 @@ public class MATCHTHREE : MonoBehaviour
 			
 			int iNextRow = (int)goBlocks[i].GetComponent<Block>().v2GridPos.y;
 			//chaining 1+
-			if(iChainStartHorizontal_Index -1 >= 0)
+			// Other rows' chains may have been recorded since, so every recorded chain is checked.
+			for(int k = iChainStartHorizontal_Index - 1; k >= 0; k--)
 			{
-				int lasthIndex = HorizontalChains[iChainStartHorizontal_Index-1].Index;
+				int lasthIndex = HorizontalChains[k].Index;
 				if(lasthIndex != 0)
 				{
-					int lasthLength = HorizontalChains[iChainStartHorizontal_Index-1].Length;
-					int lasthColumn = HorizontalChains[iChainStartHorizontal_Index-1].Column;
-					// The same replacement for rows: the previous chain ended one column back, in
-					// the same row, and was one block shorter.
+					int lasthLength = HorizontalChains[k].Length;
+					int lasthColumn = HorizontalChains[k].Column;
+					// The same replacement for rows: the shorter chain ended one column back, in
+					// the same row, and was one block shorter. An emptied slot that isn't the last
+					// is skipped by ShowChains.
 					if(i - lasthIndex == iColumns && VerticalMatches + 1 - lasthLength == 1 && lasthColumn == iNextRow)
 					{
-						HorizontalChains[iChainStartHorizontal_Index-1].Reset(HorizontalChains[iChainStartHorizontal_Index-1]);
-						iChainStartHorizontal_Index--;
+						HorizontalChains[k].Reset(HorizontalChains[k]);
+						if(k == iChainStartHorizontal_Index - 1)
+						{
+							iChainStartHorizontal_Index--;
+						}
+						iChains[System.Array.IndexOf(iChains, iGemType)] = -1;
 					}
 				}
 			}
@@ -1465,9 +1478,8 @@ public class MATCHTHREE : MonoBehaviour
 										bFound5 = false;
 									}
 								}
-								// Here the row value is compared against the block's x, unlike the
-								// vertical version, which compares x with x.
-								if(iBlockX == block.v2GridPos.x)
+								// A corner in the block's own row is never a hint.
+								if(iBlockX == block.v2GridPos.y)
 								{
 									bFound5 = false;
 								}
@@ -1516,7 +1528,7 @@ public class MATCHTHREE : MonoBehaviour
 											bFound4 = false;
 										}
 									}
-									if(iBlockX == block.v2GridPos.x)
+									if(iBlockX == block.v2GridPos.y)
 									{
 										bFound4 = false;
 									}

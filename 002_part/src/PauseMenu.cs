@@ -45,12 +45,12 @@ public class PauseMenu : MonoBehaviour
 		
 		RestartButton.dButtonUp += new Button3D.DButtonUp(RestartGame);
 		ResumeButton.dButtonUp += new Button3D.DButtonUp(ResumeGame);
+		PauseMenuButton.dButtonUp -= OpenPauseMenu;
 		PauseMenuButton.dButtonUp += new Button3D.DButtonUp(OpenPauseMenu);
 		GameWinButton.dButtonUp += new Button3D.DButtonUp(GameWin);
 				
 		SoundSlider.SetSliderValue(GLOBAL.FSoundVolume);
-		// Both sliders start from the sound volume, not the music volume.
-		MusicSlider.SetSliderValue(GLOBAL.FSoundVolume);
+		MusicSlider.SetSliderValue(GLOBAL.FMusicVolume);
 	}
 	
 	void OnEnable()
@@ -58,8 +58,10 @@ public class PauseMenu : MonoBehaviour
 		SoundSlider.dSliderValueChanged += SetSFXVolume;
 		MusicSlider.dSliderValueChanged += SetMusicVolume;
 		
-		// Removes OpenPauseMenu before Start adds it, so the button ends up with a single handler.
+		// Removed before it is added, here and in Start, so the button keeps a single handler
+		// however often the menu is enabled.
 		PauseMenuButton.dButtonUp -= OpenPauseMenu;
+		PauseMenuButton.dButtonUp += OpenPauseMenu;
 	}
 	
 	void OnDisable()

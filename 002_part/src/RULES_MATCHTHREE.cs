@@ -450,10 +450,13 @@ public class RULES_MATCHTHREE : MonoBehaviour
 		M3.GSM3_Current = GameStateM3.CheckForChains;
 		M3.ChangeState(GameStateM3.ReplaceChains, M3.fPreReplaceChainsTime);
 		
-		// A flood costs one move, so it can end the level.
+		// A flood costs one move, so it can end the level; then the timer stays stopped.
 		UseMove(1);
 		
-		timer.StartKeepingTime();
+		if(!bGameOver)
+		{
+			timer.StartKeepingTime();
+		}
 	}
 	
 	public void ShowResults()

@@ -88,7 +88,7 @@ public bool bInput;
 		}
 
 		//INPUT OFF
-		if(Input.GetTouch(0).phase==TouchPhase.Ended) // pointer is up
+		if(Input.GetTouch(0).phase==TouchPhase.Ended || Input.GetTouch(0).phase==TouchPhase.Canceled) // pointer is up
 		InputOff();
 		}
 	//FOR PHONE END/////////////////////////////////////////////////////////
@@ -229,8 +229,8 @@ public bool bInput;
 		//find the delta of the drag motion	
 		v2Delta = v2InitialTouchPosition - Input.GetTouch(0).position;
 	
-		//if delta is > highest delta
-		if(v2Delta.y > v3HighestDelta.y)
+		//if delta is > highest delta; the records are stored negated, so they are compared negated
+		if(v2Delta.y > v3HighestDelta.y * -1f)
 			{
 			//record new highest delta
 			v3HighestDelta.y = v2Delta.y * -1f;
@@ -240,9 +240,9 @@ public bool bInput;
 			bSwipeDown = false;
 			}
 			
-		// The value is stored negated. A 30 pixel step (previous y minus current y) is stored as
-		// -30 and later added as -30 velocity.
-		if(Mathf.Abs(v2Delta.y) > v3LowestDelta.y)
+		// The value is stored negated. A -30 pixel step (previous y minus current y) is stored as
+		// 30 and later added as 30 velocity.
+		if(v2Delta.y < v3LowestDelta.y * -1f)
 			{
 			v3LowestDelta.y = v2Delta.y * -1f;
 			bSwipeUp = false;
@@ -284,8 +284,8 @@ public bool bInput;
 		// no small-step reset here.
 		v3Delta = v3InitialTouchPosition - Input.mousePosition;
 		
-			//if delta is > highest delta
-		if(v3Delta.y > v3HighestDelta.y)
+			//if delta is > highest delta; the records are stored negated, so they are compared negated
+		if(v3Delta.y > v3HighestDelta.y * -1f)
 			{
 			//record new highest delta
 			v3HighestDelta.y = v3Delta.y * -1f;
@@ -294,7 +294,7 @@ public bool bInput;
 			bSwipeDown = false;
 			}
 			
-		if(v3Delta.y < v3LowestDelta.y)
+		if(v3Delta.y < v3LowestDelta.y * -1f)
 			{
 			v3LowestDelta.y = v3Delta.y * -1f;
 			bSwipeUp = false;

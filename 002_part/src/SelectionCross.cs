@@ -30,8 +30,14 @@ public class SelectionCross : MonoBehaviour
 		
 	void OnEnable()
 	{
-		// Never unsubscribed, so each OnEnable adds another handler.
+		// Removed before it is added, so each OnEnable leaves one handler; OnDestroy takes it off.
+		RULES_MATCHTHREE.dOnLevelStart -= Reset;
 		RULES_MATCHTHREE.dOnLevelStart += Reset;
+	}
+	
+	void OnDestroy()
+	{
+		RULES_MATCHTHREE.dOnLevelStart -= Reset;
 	}
 	
 	public void Reset(int iLevel)

@@ -53,9 +53,12 @@ public class Timer : MonoBehaviour
     {
         if (bKeepTime)
         {
-            // A zero interval stops the timer and calls dStopAttacking.
+            // A zero interval stops the timer and calls dStopAttacking, and the step ends there.
             if (fInterval == 0f)
+            {
                 StopKeepingTime();
+                return;
+            }
 
             if (!bWaitForTimeEventToEnd)
             {
@@ -111,6 +114,7 @@ public class Timer : MonoBehaviour
     {
         bKeepTime = false;
         fTimer = 0f;
+        bWaitForTimeEventToEnd = false;
 
         if (dStopAttacking != null)
             dStopAttacking();

@@ -75,9 +75,8 @@ print("TutorialCheck level = " + iLevel);
 	RM3.bShowedTutorial = true;
 	}
 	
-	// Levels without a tutorial unpause here, in endless mode too, even after the Endless window
-	// opened.
-	if(bShowTutorial[iLevel] == false)
+	// Story levels without a tutorial unpause here; the Endless window unpauses on Close.
+	if(bShowTutorial[iLevel] == false && RM3.bEndlessMode == false)
 	{
 	RM3.bShowedTutorial = true;
 	RM3.UnPauseGame();

@@ -17,7 +17,7 @@ public PlacementType PT;
 		transform.SetPosition("x", UI3D.U.v3ScreenRight.x);
 		break;
 		case PlacementType.Center:
-		transform.SetPosition("x", UI3D.U.fDistance / 2f);	
+		transform.SetPosition("x", UI3D.U.v3ScreenLeft.x + UI3D.U.fDistance / 2f);	
 		break;
 		}	
 	}
