@@ -551,11 +551,11 @@ public class Block : MonoBehaviour
 			}
 		}
 	
-		// Same test across groups, stepping back by iColumns each time. Only earlier indices are
+		// Same test across groups, stepping back by iRows each time. Only earlier indices are
 		// read, since later blocks are not created yet when a new gem is placed.
 		for (int i=1; i < 3; i++)
 		{
-			int locat = iArrayNumber - M3.iColumns * i;
+			int locat = iArrayNumber - M3.iRows * i;
 			if ( locat > - 1 ) 
 			{
 				Block block = M3.goBlocks[locat].GetComponent<Block>();
@@ -835,10 +835,10 @@ public class Block : MonoBehaviour
 	public void SetArrayNumber( int i )
 	{
 		iArrayNumber = i;
-		// Row-major index: with 8 columns, i = 19 gives x = 2, y = 3. Here x counts rows and y
-		// counts columns.
-		int x = Mathf.Abs(i/MATCHTHREE.M3.iColumns);
-		int y = i - x * MATCHTHREE.M3.iColumns;
+		// Column by column: with 8 rows, i = 19 gives x = 2, y = 3. Here x counts columns and y
+		// counts rows.
+		int x = Mathf.Abs(i/MATCHTHREE.M3.iRows);
+		int y = i - x * MATCHTHREE.M3.iRows;
 		v2GridPos = new Vector2(x,y);
 	}
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Drives the whole board as a state machine: ChangeState queues the next state, WaitChangeState
 /// enters it after a delay, and Update runs the per-frame handler for whatever state is current.
-/// goBlocks is a flat array laid out column by column, so index = column * iColumns + row within
+/// goBlocks is a flat array laid out column by column, so index = column * iRows + row within
 /// that column.
 /// </summary>
 public class MATCHTHREE : MonoBehaviour
@@ -30,8 +30,8 @@ public class MATCHTHREE : MonoBehaviour
 	public Block SelectedBlock1;
 	public Block SelectedBlock2;
 //..........................................................
-	public int iColumns;
 	public int iRows;
+	public int iColumns;
 	
 	public float fPreFallTime; 
 	
@@ -267,17 +267,17 @@ public class MATCHTHREE : MonoBehaviour
 		E.e.EventCheck("RemoveBlocksEvent");
 		
 		//grid size......................
-		iColumns = GameBalance_MATCHTHREE.GBM3.iRows[RM3.iLevel];
-		iRows = GameBalance_MATCHTHREE.GBM3.iColumns[RM3.iLevel];
+		iRows = GameBalance_MATCHTHREE.GBM3.iRows[RM3.iLevel];
+		iColumns = GameBalance_MATCHTHREE.GBM3.iColumns[RM3.iLevel];
 		
 		//sets array size for each grid....
-		goBlocks = new GameObject[iColumns * iRows];
-		goSpawnBlocks = new GameObject[iColumns * iRows];
-		goPlayGrid = new GameObject[iColumns * iRows];
-		goSpawnGrid = new GameObject[iColumns * iRows];
+		goBlocks = new GameObject[iRows * iColumns];
+		goSpawnBlocks = new GameObject[iRows * iColumns];
+		goPlayGrid = new GameObject[iRows * iColumns];
+		goSpawnGrid = new GameObject[iRows * iColumns];
 		// Every board array is sized to the full cell count; SpawnBlocks and ReOrderColumns index
 		// all of them with the same cell numbers.
-		goTempColumn = new GameObject[iColumns * iRows];
+		goTempColumn = new GameObject[iRows * iColumns];
 		
 		//get initial cross position..............
 		v3InitialCrossPos = goSelectionCross.transform.position;
@@ -597,12 +597,12 @@ public class MATCHTHREE : MonoBehaviour
 		int count = 0;
 		
 		// Play cells are laid out column by column: each inner pass steps down by fOffset, and
-		// then x moves over one column. With fOffset 1 and iColumns 3, cells 0..2 sit at x 0, y
+		// then x moves over one column. With fOffset 1 and iRows 3, cells 0..2 sit at x 0, y
 		// 0/-1/-2.
-		for(int ii = 0; ii < iRows; ii++)//rows 
+		for(int ii = 0; ii < iColumns; ii++)//columns 
 		{
 			
-			for(int jj = 0; jj < iColumns; jj++)//column
+			for(int jj = 0; jj < iRows; jj++)//row
 			{
 				GameObject newGridPosition = Instantiate(goGridPosition, v3SpawnPosition, goGridPosition.transform.rotation) as GameObject;
 				newGridPosition.transform.parent = trPlayGrid;
@@ -617,12 +617,12 @@ public class MATCHTHREE : MonoBehaviour
 		
 		// The spawn grid is the same layout lifted up by one column height, so new blocks drop in
 		// from above their column.
-		v3SpawnPosition = new Vector3(0, fOffset * iColumns, 0);
+		v3SpawnPosition = new Vector3(0, fOffset * iRows, 0);
 		count = 0;
 		//spawain grid
-		for(int ii = 0; ii < iRows; ii++)
+		for(int ii = 0; ii < iColumns; ii++)
 		{
-			for(int jj = iColumns; jj > 0; jj--)
+			for(int jj = iRows; jj > 0; jj--)
 			{
 				GameObject newSpawnPosition = Instantiate(goGridPosition, v3SpawnPosition, goGridPosition.transform.rotation) as GameObject;
 				newSpawnPosition.transform.parent = trSpawnGrid;
@@ -631,7 +631,7 @@ public class MATCHTHREE : MonoBehaviour
 				v3SpawnPosition.y -= fOffset;
 				
 			}
-			v3SpawnPosition.y = (fOffset * iColumns);
+			v3SpawnPosition.y = (fOffset * iRows);
 			v3SpawnPosition.x += fOffset;
 		}
 		
@@ -646,11 +646,11 @@ public class MATCHTHREE : MonoBehaviour
 			print("ReOrderColumns()");
 		}
 		//threeboard
-		int destroyed = iColumns -1;
+		int destroyed = iRows -1;
 		int last = 0;
 		while(last < goBlocks.Length)
 		{
-			for(int i = (iColumns -1); i > -1; i--)
+			for(int i = (iRows -1); i > -1; i--)
 			{
 				// Walks the column from its top index down; destroyed is the next free slot
 				// counted from the top, so the surviving blocks keep their order.
@@ -673,8 +673,8 @@ public class MATCHTHREE : MonoBehaviour
 					goTempColumn[j] = null;
 				}
 			}
-			destroyed = iColumns -1;
-			last += iColumns;
+			destroyed = iRows -1;
+			last += iRows;
 		}
 		//endthreeboard
 		SpawnBlocks();	
@@ -743,8 +743,8 @@ public class MATCHTHREE : MonoBehaviour
 
 	/// <summary>
 	/// Returns a spawn grid slot for cell i. It finds the column of i from its multiple of
-	/// iColumns, counts the null cells in that column, and places the block at empties-1 below the
-	/// column top. With iColumns 5 and i = 7, the column is 1; with 2 empties, the slot is 5 + 4 -
+	/// iRows, counts the null cells in that column, and places the block at empties-1 below the
+	/// column top. With iRows 5 and i = 7, the column is 1; with 2 empties, the slot is 5 + 4 -
 	/// 1 = 8.
 	/// </summary>
 	public int GetSpawnPos(int i)
@@ -756,18 +756,18 @@ public class MATCHTHREE : MonoBehaviour
 		{
 			if(i >= j)
 			{
-				iwhichrow = j / iColumns;
+				iwhichrow = j / iRows;
 			}
-			j += iColumns;
+			j += iRows;
 		}
-		for(int k = 0; k < iColumns; k++)
+		for(int k = 0; k < iRows; k++)
 		{
-			if(goBlocks[iwhichrow * iColumns + k] == null)
+			if(goBlocks[iwhichrow * iRows + k] == null)
 			{
 				iemptyBlocks++;
 			}
 		}
-		return iwhichrow * iColumns + (iColumns -1) - (iemptyBlocks - 1);
+		return iwhichrow * iRows + (iRows -1) - (iemptyBlocks - 1);
 	}
 	
 	public void ClearSpawnBlocks()
@@ -813,7 +813,7 @@ public class MATCHTHREE : MonoBehaviour
 		int iNextGemH = -1;
 		
 		//VERTICAL CHECK
-		for (int j = 1; j < iColumns; j++)
+		for (int j = 1; j < iRows; j++)
 		{
 			// A lower index can still lie in the previous column, so the grid x is compared too.
 			if (i - j >= 0) //this gets it so you dont check the BlocksInColumn
@@ -843,9 +843,9 @@ public class MATCHTHREE : MonoBehaviour
 		}
 		
 		//HORIZONTAL CHECK
-		for (int j = 1; j < iRows; j++)
+		for (int j = 1; j < iColumns; j++)
 		{
-			int next = i - (iColumns * j);
+			int next = i - (iRows * j);
 			if (next > -1)
 			{
 				Block block_BlocksInRow = goBlocks[next].GetComponent<Block>();
@@ -922,7 +922,7 @@ public class MATCHTHREE : MonoBehaviour
 					// The same replacement for rows: the shorter chain ended one column back, in
 					// the same row, and was one block shorter. An emptied slot that isn't the last
 					// is skipped by ShowChains.
-					if(i - lasthIndex == iColumns && VerticalMatches + 1 - lasthLength == 1 && lasthColumn == iNextRow)
+					if(i - lasthIndex == iRows && VerticalMatches + 1 - lasthLength == 1 && lasthColumn == iNextRow)
 					{
 						HorizontalChains[k].Reset(HorizontalChains[k]);
 						if(k == iChainStartHorizontal_Index - 1)
@@ -1001,9 +1001,9 @@ public class MATCHTHREE : MonoBehaviour
 			{
 				for(int j = 0; j < HorizontalChains[i].Length; j++)
 				{
-					// Row cells step by iColumns: with Index 14, Length 3 and iColumns 5, they are
+					// Row cells step by iRows: with Index 14, Length 3 and iRows 5, they are
 					// 4, 9, 14.
-					int iHorizontalRow = HorizontalChains[i].Index - ((HorizontalChains[i].Length - 1) * iColumns) + (iColumns * j);
+					int iHorizontalRow = HorizontalChains[i].Index - ((HorizontalChains[i].Length - 1) * iRows) + (iRows * j);
 					
 					if(goBlocks[iHorizontalRow] != null)
 					{
@@ -1096,7 +1096,7 @@ public class MATCHTHREE : MonoBehaviour
 		
 		print("colnum " + colnum);
 		
-		for(int i = 0; i < iRows * iColumns; i++)
+		for(int i = 0; i < iColumns * iRows; i++)
 		{
 			// Unlike DestroyWholeRow, this assumes every cell is filled; a null slot would throw
 			// here.
@@ -1117,7 +1117,7 @@ public class MATCHTHREE : MonoBehaviour
 			print("DestroyWholeRow()");
 		}
 		
-		for(int i = 0; i < iRows * iColumns; i++)
+		for(int i = 0; i < iColumns * iRows; i++)
 		{
 			if(goBlocks[i] != null)
 			{
@@ -1303,7 +1303,7 @@ public class MATCHTHREE : MonoBehaviour
 							int iBlock = GetCornerVertical(i, j);//check top/bottom 
 							// Corner candidates that fall outside the array are skipped; the
 							// grid-x check then rejects ones that wrap into the wrong column.
-							if(iBlock >= 0 && iBlock < iRows * iColumns)
+							if(iBlock >= 0 && iBlock < iColumns * iRows)
 							{
 								Block block_BlocksInColumn = goBlocks[iBlock].GetComponent<Block>();
 								int iBlockX = (int)block_BlocksInColumn.v2GridPos.x; 
@@ -1355,7 +1355,7 @@ public class MATCHTHREE : MonoBehaviour
 						{
 							
 							int iBlock = GetMiddleVertical(i, j);//check top/bottom 
-							if(iBlock >= 0 && iBlock < iRows * iColumns)
+							if(iBlock >= 0 && iBlock < iColumns * iRows)
 							{
 								Block block_BlocksInColumn = goBlocks[iBlock].GetComponent<Block>();
 								int iBlockX = (int)block_BlocksInColumn.v2GridPos.x; 
@@ -1401,7 +1401,7 @@ public class MATCHTHREE : MonoBehaviour
 			//vertical find
 			for(int j = 1; j < 4; j++)
 			{
-				int next = i - (iColumns * j);
+				int next = i - (iRows * j);
 				if(next > -1) 
 				{
 					if(goBlocks[next].GetComponent<Block>().v2GridPos.y == block.v2GridPos.y)
@@ -1429,11 +1429,11 @@ public class MATCHTHREE : MonoBehaviour
 				switch(iWhichRow1)
 				{
 					case 1:
-						v3Hints[iHintIndex] = new Vector3(i, i - iColumns, i - (iColumns * 3) );
+						v3Hints[iHintIndex] = new Vector3(i, i - iRows, i - (iRows * 3) );
 						iHintIndex++;
 						break;
 					case 2:
-						v3Hints[iHintIndex] = new Vector3(i, i - (iColumns * 2), i - (iColumns * 3) );
+						v3Hints[iHintIndex] = new Vector3(i, i - (iRows * 2), i - (iRows * 3) );
 						iHintIndex++;
 						break;
 				}
@@ -1450,7 +1450,7 @@ public class MATCHTHREE : MonoBehaviour
 						for(int j = 0; j < 4; j++)//corners
 						{
 							int iBlock = GetCornerHorizontal(i, j);
-							if(iBlock >= 0 && iBlock < iRows * iColumns)
+							if(iBlock >= 0 && iBlock < iColumns * iRows)
 							{
 								Block block_BlocksInRow = goBlocks[iBlock].GetComponent<Block>();
 								int iBlockX = (int)block_BlocksInRow.v2GridPos.y; 
@@ -1486,7 +1486,7 @@ public class MATCHTHREE : MonoBehaviour
 								
 								if(iGemType == block_BlocksInRow.iGemNumber && bFound5)
 								{
-									v3Hints[iHintIndex] = new Vector3(i, i - iColumns, iBlock);
+									v3Hints[iHintIndex] = new Vector3(i, i - iRows, iBlock);
 									iHintIndex ++;
 								}
 							}
@@ -1500,7 +1500,7 @@ public class MATCHTHREE : MonoBehaviour
 							for(int j = 0; j < 2; j++)//corners
 							{
 								int iBlock = GetMiddleHorizontal(i, j);
-								if(iBlock >= 0 && iBlock < iRows * iColumns)
+								if(iBlock >= 0 && iBlock < iColumns * iRows)
 								{
 									Block block_BlocksInRow = goBlocks[iBlock].GetComponent<Block>();
 									int iBlockX = (int)block_BlocksInRow.v2GridPos.y; 
@@ -1535,7 +1535,7 @@ public class MATCHTHREE : MonoBehaviour
 									
 									if(iGemType == block_BlocksInRow.iGemNumber && bFound4)
 									{
-										v3Hints[iHintIndex] = new Vector3(i, i - (iColumns*2), iBlock);
+										v3Hints[iHintIndex] = new Vector3(i, i - (iRows*2), iBlock);
 										iHintIndex ++;
 									}
 								}
@@ -1551,7 +1551,7 @@ public class MATCHTHREE : MonoBehaviour
 					for(int j = 0; j < 4; j++)//corners
 					{
 						int stuff = GetCornerSingle(i, j);
-						if(stuff >= 0 && stuff < iRows * iColumns)
+						if(stuff >= 0 && stuff < iColumns * iRows)
 						{
 							Block blockCorner = goBlocks[stuff].GetComponent<Block>();
 							int iCornerX = (int)blockCorner.v2GridPos.x; 
@@ -1662,7 +1662,7 @@ public class MATCHTHREE : MonoBehaviour
 	/// <summary>
 	/// Returns the index of a same-gem block next to the corner block, checked up/down first and
 	/// then left/right, or -1 if none is found. In the array, up/down means ±1 within the column,
-	/// with grid x to guard column wraps, and left/right means ±iColumns.
+	/// with grid x to guard column wraps, and left/right means ±iRows.
 	/// </summary>
 	public  int CheckNeighbor(Block cornerBlock, int upDown, int leftRight)
 	{
@@ -1676,14 +1676,14 @@ public class MATCHTHREE : MonoBehaviour
 		{
 			case 1:
 				
-				if(iArrayPos + 1 >= 0 && iArrayPos + 1 < iRows * iColumns)
+				if(iArrayPos + 1 >= 0 && iArrayPos + 1 < iColumns * iRows)
 				if(goBlocks[iArrayPos + 1].GetComponent<Block>().iGemNumber == iNeighborType && goBlocks[iArrayPos + 1].GetComponent<Block>().v2GridPos.x == x)
 					{
 						return iArrayPos + 1;
 					}
 				break;
 			case -1:
-				if(iArrayPos - 1 >= 0 && iArrayPos - 1 < iRows * iColumns)
+				if(iArrayPos - 1 >= 0 && iArrayPos - 1 < iColumns * iRows)
 				if(goBlocks[iArrayPos - 1].GetComponent<Block>().iGemNumber == iNeighborType && goBlocks[iArrayPos - 1].GetComponent<Block>().v2GridPos.x == x)
 					{
 						
@@ -1695,19 +1695,19 @@ public class MATCHTHREE : MonoBehaviour
 		switch(leftRight)
 		{
 			case 1:
-				if(iArrayPos + iColumns >= 0 && iArrayPos + iColumns < iRows * iColumns)
-				if(goBlocks[iArrayPos + iColumns].GetComponent<Block>().iGemNumber == iNeighborType &&  goBlocks[iArrayPos + iColumns].GetComponent<Block>().v2GridPos.y == y)
+				if(iArrayPos + iRows >= 0 && iArrayPos + iRows < iColumns * iRows)
+				if(goBlocks[iArrayPos + iRows].GetComponent<Block>().iGemNumber == iNeighborType &&  goBlocks[iArrayPos + iRows].GetComponent<Block>().v2GridPos.y == y)
 					{
-						return iArrayPos + iColumns;
+						return iArrayPos + iRows;
 					}
 					
 						break;
 			case -1:
-				if(iArrayPos - iColumns >= 0 && iArrayPos - iColumns < iRows * iColumns)
-				if(goBlocks[iArrayPos - iColumns].GetComponent<Block>().iGemNumber == iNeighborType &&  goBlocks[iArrayPos - iColumns].GetComponent<Block>().v2GridPos.y == y)
+				if(iArrayPos - iRows >= 0 && iArrayPos - iRows < iColumns * iRows)
+				if(goBlocks[iArrayPos - iRows].GetComponent<Block>().iGemNumber == iNeighborType &&  goBlocks[iArrayPos - iRows].GetComponent<Block>().v2GridPos.y == y)
 					{
 						
-						return iArrayPos - iColumns;
+						return iArrayPos - iRows;
 					}
 						break;
 		}
@@ -1721,13 +1721,13 @@ public class MATCHTHREE : MonoBehaviour
 		switch(cornernum)
 		{
 		case 0:
-			return i + 1 - iColumns;
+			return i + 1 - iRows;
 		case 1:
-			return i + 1 + iColumns;
+			return i + 1 + iRows;
 		case 2:
-			return i - 1 - iColumns;
+			return i - 1 - iRows;
 		case 3:
-			return i - 1 + iColumns;
+			return i - 1 + iRows;
 		}
 		// Unreachable for cornernum 0-3; otherwise it returns cell 0, a real cell.
 		return 0;
@@ -1745,13 +1745,13 @@ public class MATCHTHREE : MonoBehaviour
 		switch(cornernum)
 		{
 		case 0:
-			return i + 1 - iColumns;
+			return i + 1 - iRows;
 		case 1:
-			return i + 1 + iColumns;
+			return i + 1 + iRows;
 		case 2:
-			return i - 2 - iColumns;
+			return i - 2 - iRows;
 		case 3:
-			return i - 2 + iColumns;		}
+			return i - 2 + iRows;		}
 		return 0;
 	}
 	public int GetMiddleVertical(int i, int middlenum)
@@ -1765,9 +1765,9 @@ public class MATCHTHREE : MonoBehaviour
 		switch(middlenum)
 		{
 		case 0:
-			return i - 1 - iColumns;
+			return i - 1 - iRows;
 		case 1:
-			return i - 1 + iColumns;
+			return i - 1 + iRows;
 		}
 		return 0;
 	}
@@ -1783,13 +1783,13 @@ public class MATCHTHREE : MonoBehaviour
 		switch(cornernum)
 		{
 		case 0:
-			return i + iColumns - 1;
+			return i + iRows - 1;
 		case 1:
-			return i + iColumns + 1;
+			return i + iRows + 1;
 		case 2:
-			return i - iColumns*2 - 1;
+			return i - iRows*2 - 1;
 		case 3:
-			return i - iColumns*2 + 1;
+			return i - iRows*2 + 1;
 		}
 		return 0;
 	}
@@ -1805,9 +1805,9 @@ public class MATCHTHREE : MonoBehaviour
 		switch(middlenum)
 		{
 		case 0:
-			return i - iColumns - 1;
+			return i - iRows - 1;
 		case 1:
-			return i - iColumns + 1;
+			return i - iRows + 1;
 		}
 		return 0;
 	}

@@ -56,8 +56,8 @@ public class SelectionCross : MonoBehaviour
 		{
 			goLeft.SetActive(false);
 		}
-		// x is checked against iRows and y against iColumns; y 0 hides the up arrow.
-		if(v2.x == MATCHTHREE.M3.iRows - 1)				
+		// x is checked against iColumns and y against iRows; y 0 hides the up arrow.
+		if(v2.x == MATCHTHREE.M3.iColumns - 1)				
 		{
 			goRight.SetActive(false);
 		}
@@ -65,7 +65,7 @@ public class SelectionCross : MonoBehaviour
 		{
 			goUp.SetActive(false);
 		}
-		if(v2.y == MATCHTHREE.M3.iColumns - 1)
+		if(v2.y == MATCHTHREE.M3.iRows - 1)
 		{
 			goDown.SetActive(false);
 		}

@@ -60,12 +60,12 @@ public static class Pointer
 	public static Vector3? Cell(int column, int row)
 	{
 		MATCHTHREE m3 = MATCHTHREE.M3;
-		if (Camera.main == null || m3 == null || m3.goPlayGrid == null || column < 0 || row < 0 || column >= m3.iRows || row >= m3.iColumns)
+		if (Camera.main == null || m3 == null || m3.goPlayGrid == null || column < 0 || row < 0 || column >= m3.iColumns || row >= m3.iRows)
 		{
 			Console.WriteLine("No board cell " + column + " " + row);
 			return null;
 		}
-		return m3.goPlayGrid[column * m3.iColumns + row].transform.position;
+		return m3.goPlayGrid[column * m3.iRows + row].transform.position;
 	}
 
 	/// <summary>

@@ -102,13 +102,13 @@ public static class Program
 		MATCHTHREE m3 = MATCHTHREE.M3;
 		if (m3 != null && m3.goBlocks != null && m3.gameObject.activeInHierarchy && m3.trBlocks.gameObject.activeInHierarchy)
 		{
-			sb.Append("\nBoard " + m3.iRows + "x" + m3.iColumns + " (" + m3.GSM3_Current + "):");
-			for (int row = 0; row < m3.iColumns; row++)
+			sb.Append("\nBoard " + m3.iColumns + "x" + m3.iRows + " (" + m3.GSM3_Current + "):");
+			for (int row = 0; row < m3.iRows; row++)
 			{
 				sb.Append("\n ");
-				for (int column = 0; column < m3.iRows; column++)
+				for (int column = 0; column < m3.iColumns; column++)
 				{
-					GameObject go = m3.goBlocks[column * m3.iColumns + row];
+					GameObject go = m3.goBlocks[column * m3.iRows + row];
 					Block b = go == null ? null : go.GetComponent<Block>();
 					sb.Append(b == null ? " . " : " " + b.iGemNumber + Mark(b, m3));
 				}

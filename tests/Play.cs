@@ -97,7 +97,7 @@ public static class Play
 
 	public static Block Gem(int column, int row)
 	{
-		return M3.goBlocks[column * M3.iColumns + row].GetComponent<Block>();
+		return M3.goBlocks[column * M3.iRows + row].GetComponent<Block>();
 	}
 
 	public static string Text(string name)

@@ -36,7 +36,7 @@ public class RulesTests
 
 	static void Fill()
 	{
-		for (int c = 0; c < Play.M3.iRows; c++)
+		for (int c = 0; c < Play.M3.iColumns; c++)
 		{
 			for (int r = 0; r < 7; r++) Play.Gem(c, r).iGemNumber = (c + r) % 4;
 		}

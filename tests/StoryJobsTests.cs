@@ -26,9 +26,9 @@ public class StoryJobsTests
 	// Every cell holds a live gem at its place and no three in a line match.
 	static bool FullBoardNoMatch()
 	{
-		for (int c = 0; c < Play.M3.iRows; c++)
+		for (int c = 0; c < Play.M3.iColumns; c++)
 		{
-			for (int r = 0; r < Play.M3.iColumns; r++)
+			for (int r = 0; r < Play.M3.iRows; r++)
 			{
 				Block b = Play.Gem(c, r);
 				if (b == null || b.transform.position != new Vector3(c, -r, 0)) return false;
@@ -112,8 +112,8 @@ public class StoryJobsTests
 		foreach (int level in new[] { 2, 3, 11 })
 		{
 			Play.Level(level);
-			Assert.Equal(level < 11 ? 7 : 8, Play.M3.iRows);
-			Assert.Equal(7, Play.M3.iColumns);
+			Assert.Equal(level < 11 ? 7 : 8, Play.M3.iColumns);
+			Assert.Equal(7, Play.M3.iRows);
 			Assert.True(FullBoardNoMatch());
 			Assert.Equal("20", Moves);
 			Assert.Equal("0", Play.Text("Score"));
