@@ -448,7 +448,7 @@ public class MATCHTHREE : MonoBehaviour
 		     case bIfTrue://chain was foundd
 				     // Reset here because Checking only ever sets this flag, never clears it.
 				     bFoundChain = false;
-				     ClearSeleciton();
+				     ClearSelection();
 				     // Invoke with 0 delays ShowChains until later this frame, after the chain
 				     // lists are complete.
 				     Invoke("ShowChains", 0);
@@ -734,9 +734,9 @@ public class MATCHTHREE : MonoBehaviour
 			iChainIndex = 0;
 			iDestroyed = 0;
 			// Resets every slot to -1 so the next round starts with no pending power-ups.
-			for(int fishchain = 0; fishchain < 36; fishchain++)
+			for(int chainindex = 0; chainindex < 36; chainindex++)
 			{
-				iChains[fishchain] = -1;
+				iChains[chainindex] = -1;
 			}
 		}
 	}
@@ -789,8 +789,7 @@ public class MATCHTHREE : MonoBehaviour
 	
 	/// <summary>
 	/// Looks only toward lower indices from block i, down its column and back across its row, and
-	/// records a chain that ends at i. The vertical count goes into HorizontalMatches, and the row
-	/// count into VerticalMatches, and the chain lists follow the same swap.
+	/// records a chain that ends at i.
 	/// </summary>
 	public void Checking(int i)
 	{
@@ -824,7 +823,7 @@ public class MATCHTHREE : MonoBehaviour
 					iNextGem = block_BlocksInColumn.iGemNumber;
 					if (iNextGem == iGemType)
 					{
-						HorizontalMatches++; //if part of a match, add to total p match count
+						VerticalMatches++; //if part of a match, add to total p match count
 
 						if(block_BlocksInColumn.bPowerUp == true)
 						{
@@ -854,7 +853,7 @@ public class MATCHTHREE : MonoBehaviour
 					iNextGemH = block_BlocksInRow.iGemNumber;
 					if (iNextGemH == iGemType)
 					{
-						VerticalMatches++;
+						HorizontalMatches++;
 
 						if(block_BlocksInRow.bPowerUp == true)
 						{
@@ -870,7 +869,7 @@ public class MATCHTHREE : MonoBehaviour
 			}
 		}
 		//chains vertical second part
-		if(HorizontalMatches >= 2)
+		if(VerticalMatches >= 2)
 		{
 			int iNextCol = (int)goBlocks[i].GetComponent<Block>().v2GridPos.x;
 			// The same run is found again from each longer end, e.g. a run of 4 is first recorded
@@ -883,7 +882,7 @@ public class MATCHTHREE : MonoBehaviour
 				{
 					int lastvLength = VerticalChains[iChainStartVertical_Index-1].Length;
 					int lastvColumn = VerticalChains[iChainStartVertical_Index-1].Column;
-					if(i - lastvIndex == (HorizontalMatches + 1) - lastvLength && lastvColumn == iNextCol)
+					if(i - lastvIndex == (VerticalMatches + 1) - lastvLength && lastvColumn == iNextCol)
 					{
 						VerticalChains[iChainStartVertical_Index-1].Reset(VerticalChains[iChainStartVertical_Index-1]);
 						iChainStartVertical_Index--;
@@ -899,14 +898,14 @@ public class MATCHTHREE : MonoBehaviour
 				VerticalPower++;
 			}
 			iChainIndex++;
-				VerticalChains[iChainStartVertical_Index].SetAll(VerticalChains[iChainStartVertical_Index],i, HorizontalMatches + 1, iNextCol, VerticalPower, iGemType);
+				VerticalChains[iChainStartVertical_Index].SetAll(VerticalChains[iChainStartVertical_Index],i, VerticalMatches + 1, iNextCol, VerticalPower, iGemType);
 				
 					iChainStartVertical_Index++;
 					
 				bFoundChain = true;
 		}
 		//chains horizontal
-		if(VerticalMatches >= 2)
+		if(HorizontalMatches >= 2)
 		{
 			
 			int iNextRow = (int)goBlocks[i].GetComponent<Block>().v2GridPos.y;
@@ -922,7 +921,7 @@ public class MATCHTHREE : MonoBehaviour
 					// The same replacement for rows: the shorter chain ended one column back, in
 					// the same row, and was one block shorter. An emptied slot that isn't the last
 					// is skipped by ShowChains.
-					if(i - lasthIndex == iRows && VerticalMatches + 1 - lasthLength == 1 && lasthColumn == iNextRow)
+					if(i - lasthIndex == iRows && HorizontalMatches + 1 - lasthLength == 1 && lasthColumn == iNextRow)
 					{
 						HorizontalChains[k].Reset(HorizontalChains[k]);
 						if(k == iChainStartHorizontal_Index - 1)
@@ -939,7 +938,7 @@ public class MATCHTHREE : MonoBehaviour
 				iAddPower++;
 			}
 			iChainIndex++;
-				HorizontalChains[iChainStartHorizontal_Index].SetAll(HorizontalChains[iChainStartHorizontal_Index],i, VerticalMatches + 1, iNextRow, iAddPower, iGemType);
+				HorizontalChains[iChainStartHorizontal_Index].SetAll(HorizontalChains[iChainStartHorizontal_Index],i, HorizontalMatches + 1, iNextRow, iAddPower, iGemType);
 					iChainStartHorizontal_Index ++;
 					
 				bFoundChain = true;
@@ -1215,7 +1214,6 @@ public class MATCHTHREE : MonoBehaviour
 	/// </summary>
 	public void HintChecking(int i)
 	{
-		const bool bOdd = true; //placeholder for true in the switches below
 		if(goBlocks[i] != null)
 		{
 			Block block = goBlocks[i].GetComponent<Block>();
@@ -1227,21 +1225,18 @@ public class MATCHTHREE : MonoBehaviour
 				return;
 			}
 
-			bool bMatchHorizontal1 = false;
-			int iNextGemH = -1;
-			bool bHintHorizontal1 = false;
-			
-			bool bMatchHorizontal2 = false;
-			int iNextGemH2 = -1;
-			bool bHintHorizontal2 = false;
-			
+			bool bMatchVertical = false;
 			int iNextGem = -1;
-			int iNextGem1 = -1;
+			bool bHintVertical = false;
+			
+			bool bMatchHorizontal = false;
+			int iNextGemH = -1;
+			bool bHintHorizontal = false;
 			
 			int iWhichRow = -1;
-			int iWhichRow1 = -1;
+			int iWhichColumn = -1;
 			
-			//horizontal find
+			//vertical find
 			for(int j = 1; j < 4; j++)
 			{
 					if(i - j >= 0)
@@ -1250,19 +1245,19 @@ public class MATCHTHREE : MonoBehaviour
 			
 						if(block_BlocksInColumn.v2GridPos.x == block.v2GridPos.x)
 						{
-							iNextGemH = goBlocks[i-j].GetComponent<Block>().iGemNumber;
-							if(iNextGemH == iGemType)
+							iNextGem = goBlocks[i-j].GetComponent<Block>().iGemNumber;
+							if(iNextGem == iGemType)
 							{
-								switch(bMatchHorizontal1)
+								switch(bMatchVertical)
 								{
 									case false:
-										bMatchHorizontal1 = true;
+										bMatchVertical = true;
 										iWhichRow = j;
 									break;
 									// A second match within three cells means a gap pattern, such
 									// as the x x _ x case.
-									case bOdd:
-										bHintHorizontal1 = true;
+									case true:
+										bHintVertical = true;
 									break;
 								}
 							}
@@ -1271,7 +1266,7 @@ public class MATCHTHREE : MonoBehaviour
 			}
 			
 			
-			if(bHintHorizontal1)
+			if(bHintVertical)
 			{
 				switch(iWhichRow)
 				{
@@ -1288,7 +1283,7 @@ public class MATCHTHREE : MonoBehaviour
 				}
 			}
 			
-			if(bMatchHorizontal1)
+			if(bMatchVertical)
 			{
 				switch(iWhichRow)
 				{
@@ -1398,7 +1393,7 @@ public class MATCHTHREE : MonoBehaviour
 						break;
 				}
 			}
-			//vertical find
+			//horizontal find
 			for(int j = 1; j < 4; j++)
 			{
 				int next = i - (iRows * j);
@@ -1406,17 +1401,17 @@ public class MATCHTHREE : MonoBehaviour
 				{
 					if(goBlocks[next].GetComponent<Block>().v2GridPos.y == block.v2GridPos.y)
 					{
-						iNextGemH2 = goBlocks[next].GetComponent<Block>().iGemNumber;
-						if(iNextGemH2 == iGemType)
+						iNextGemH = goBlocks[next].GetComponent<Block>().iGemNumber;
+						if(iNextGemH == iGemType)
 						{
-							switch(bMatchHorizontal2)
+							switch(bMatchHorizontal)
 							{
 								case false:
-									bMatchHorizontal2 = true;
-									iWhichRow1 = j;
+									bMatchHorizontal = true;
+									iWhichColumn = j;
 								break;
-								case bOdd:
-										bHintHorizontal2 = true;
+								case true:
+										bHintHorizontal = true;
 									break;
 							}
 						}
@@ -1424,9 +1419,9 @@ public class MATCHTHREE : MonoBehaviour
 				}
 			}
 			
-			if(bHintHorizontal2)
+			if(bHintHorizontal)
 			{
-				switch(iWhichRow1)
+				switch(iWhichColumn)
 				{
 					case 1:
 						v3Hints[iHintIndex] = new Vector3(i, i - iRows, i - (iRows * 3) );
@@ -1439,9 +1434,9 @@ public class MATCHTHREE : MonoBehaviour
 				}
 			}
 			
-			if(bMatchHorizontal2)
+			if(bMatchHorizontal)
 			{
-				switch(iWhichRow1)
+				switch(iWhichColumn)
 				{
 					case 1:	
 						//hint corners
@@ -1453,12 +1448,12 @@ public class MATCHTHREE : MonoBehaviour
 							if(iBlock >= 0 && iBlock < iColumns * iRows)
 							{
 								Block block_BlocksInRow = goBlocks[iBlock].GetComponent<Block>();
-								int iBlockX = (int)block_BlocksInRow.v2GridPos.y; 
+								int iBlockY = (int)block_BlocksInRow.v2GridPos.y; 
 							
 							
 								if(j == 0 ||  j == 2)
 								{
-									if(iBlockX == block.v2GridPos.y - 1)
+									if(iBlockY == block.v2GridPos.y - 1)
 									{
 										bFound5 = true;
 									}
@@ -1469,7 +1464,7 @@ public class MATCHTHREE : MonoBehaviour
 								}
 								if(j == 1 || j == 3)
 								{
-									if(iBlockX == block.v2GridPos.y + 1)
+									if(iBlockY == block.v2GridPos.y + 1)
 									{
 										bFound5 = true;
 									}
@@ -1479,7 +1474,7 @@ public class MATCHTHREE : MonoBehaviour
 									}
 								}
 								// A corner in the block's own row is never a hint.
-								if(iBlockX == block.v2GridPos.y)
+								if(iBlockY == block.v2GridPos.y)
 								{
 									bFound5 = false;
 								}
@@ -1503,12 +1498,12 @@ public class MATCHTHREE : MonoBehaviour
 								if(iBlock >= 0 && iBlock < iColumns * iRows)
 								{
 									Block block_BlocksInRow = goBlocks[iBlock].GetComponent<Block>();
-									int iBlockX = (int)block_BlocksInRow.v2GridPos.y; 
+									int iBlockY = (int)block_BlocksInRow.v2GridPos.y; 
 							
 							
 									if(j == 0)
 									{
-										if(iBlockX == block.v2GridPos.y - 1)
+										if(iBlockY == block.v2GridPos.y - 1)
 										{
 											bFound4 = true;
 										}
@@ -1519,7 +1514,7 @@ public class MATCHTHREE : MonoBehaviour
 									}
 									if(j == 1)
 									{
-										if(iBlockX == block.v2GridPos.y + 1)
+										if(iBlockY == block.v2GridPos.y + 1)
 										{
 											bFound4 = true;
 										}
@@ -1528,7 +1523,7 @@ public class MATCHTHREE : MonoBehaviour
 											bFound4 = false;
 										}
 									}
-									if(iBlockX == block.v2GridPos.y)
+									if(iBlockY == block.v2GridPos.y)
 									{
 										bFound4 = false;
 									}
@@ -1544,18 +1539,18 @@ public class MATCHTHREE : MonoBehaviour
 				}
 			}
 			//for both single matches in each direction
-			if(!bMatchHorizontal1 && !bHintHorizontal1 && !bMatchHorizontal2 && !bHintHorizontal2)
+			if(!bMatchVertical && !bHintVertical && !bMatchHorizontal && !bHintHorizontal)
 			{
 				{
 
 					for(int j = 0; j < 4; j++)//corners
 					{
-						int stuff = GetCornerSingle(i, j);
-						if(stuff >= 0 && stuff < iColumns * iRows)
+						int iCorner = GetCornerSingle(i, j);
+						if(iCorner >= 0 && iCorner < iColumns * iRows)
 						{
-							Block blockCorner = goBlocks[stuff].GetComponent<Block>();
+							Block blockCorner = goBlocks[iCorner].GetComponent<Block>();
 							int iCornerX = (int)blockCorner.v2GridPos.x; 
-							int iRowFinally = -1;
+							int iNeighbor = -1;
 							if(iGemType == blockCorner.iGemNumber)
 							{
 								switch(j)
@@ -1563,10 +1558,10 @@ public class MATCHTHREE : MonoBehaviour
 									case 0:
 										if(iCornerX == block.v2GridPos.x - 1)
 										{
-											iRowFinally = CheckNeighbor(blockCorner, 1, -1);
-												if(iRowFinally > -1)
+											iNeighbor = CheckNeighbor(blockCorner, 1, -1);
+												if(iNeighbor > -1)
 												{
-													v3Hints[iHintIndex] = new Vector3(i, stuff, iRowFinally);
+													v3Hints[iHintIndex] = new Vector3(i, iCorner, iNeighbor);
 													iHintIndex++;
 												}
 										}
@@ -1574,10 +1569,10 @@ public class MATCHTHREE : MonoBehaviour
 									case 1:
 										if(iCornerX == block.v2GridPos.x + 1)
 										{
-											iRowFinally = CheckNeighbor(blockCorner, 1, 1);
-											if( iRowFinally > -1)
+											iNeighbor = CheckNeighbor(blockCorner, 1, 1);
+											if( iNeighbor > -1)
 											{
-													v3Hints[iHintIndex] = new Vector3(i, stuff, iRowFinally);
+													v3Hints[iHintIndex] = new Vector3(i, iCorner, iNeighbor);
 													iHintIndex++;
 											}
 										}
@@ -1586,10 +1581,10 @@ public class MATCHTHREE : MonoBehaviour
 									case 2:
 										if(iCornerX == block.v2GridPos.x - 1)
 										{
-											iRowFinally = CheckNeighbor(blockCorner, -1, -1);
-											if(iRowFinally > -1)
+											iNeighbor = CheckNeighbor(blockCorner, -1, -1);
+											if(iNeighbor > -1)
 											{
-													v3Hints[iHintIndex] = new Vector3(i, stuff, iRowFinally);
+													v3Hints[iHintIndex] = new Vector3(i, iCorner, iNeighbor);
 													iHintIndex++;
 											}
 										}
@@ -1597,10 +1592,10 @@ public class MATCHTHREE : MonoBehaviour
 									case 3:
 										if(iCornerX == block.v2GridPos.x + 1)
 										{
-											iRowFinally = CheckNeighbor(blockCorner, -1, 1);
-											if(iRowFinally > -1)
+											iNeighbor = CheckNeighbor(blockCorner, -1, 1);
+											if(iNeighbor > -1)
 											{
-													v3Hints[iHintIndex] = new Vector3(i, stuff, iRowFinally);
+													v3Hints[iHintIndex] = new Vector3(i, iCorner, iNeighbor);
 													iHintIndex++;
 											}
 										}
@@ -1641,13 +1636,13 @@ public class MATCHTHREE : MonoBehaviour
 		
 		if(iHintIndex > 0)
 		{
-			int Hint = UnityEngine.Random.Range(0, iHintIndex);
+			int iHint = UnityEngine.Random.Range(0, iHintIndex);
 			// The hinted block's index doubles as the argument to each HintBlock call.
-			int whichRow = (int)v3Hints[Hint].x;
+			int iHintBlockRoot = (int)v3Hints[iHint].x;
 			
-			goBlocks[(int)v3Hints[Hint].x].GetComponent<Block>().HintBlock(whichRow); 
-			goBlocks[(int)v3Hints[Hint].y].GetComponent<Block>().HintBlock(whichRow); 
-			goBlocks[(int)v3Hints[Hint].z].GetComponent<Block>().HintBlock(whichRow);
+			goBlocks[(int)v3Hints[iHint].x].GetComponent<Block>().HintBlock(iHintBlockRoot); 
+			goBlocks[(int)v3Hints[iHint].y].GetComponent<Block>().HintBlock(iHintBlockRoot); 
+			goBlocks[(int)v3Hints[iHint].z].GetComponent<Block>().HintBlock(iHintBlockRoot);
 			
 			// v3Hints and iHintIndex are cleared after each pick, so the next HintChecking pass
 			// starts from zero.
@@ -1876,11 +1871,11 @@ public class MATCHTHREE : MonoBehaviour
 		// Called with true only when a failed swap is being undone.
 		if(bClearSelection)//only when no match was made and the swap is just being undone
 		{
-			ClearSeleciton();
+			ClearSelection();
 		}
 	}
 	
-	public void ClearSeleciton()
+	public void ClearSelection()
 	{
 		if(bDebug)
 		{

@@ -330,17 +330,17 @@ public bool bInput;
 	bool offScreenUp = false;
 
 		//distances between the quest and the bumpers decide whether a recenter is needed
-	float tempDist1 = Vector3.Distance(reBumperTop.transform.localPosition, questPos);
+	float fDistToTopBumper = Vector3.Distance(reBumperTop.transform.localPosition, questPos);
 
-	float tempDist2 = Vector3.Distance(reBumperBot.transform.localPosition, questPos);
+	float fDistToBottomBumper = Vector3.Distance(reBumperBot.transform.localPosition, questPos);
 
-	if(tempDist1 < 25f)
+	if(fDistToTopBumper < 25f)
 		{
 		recenterRoadmap =true;
 		offScreenUp =true;
 		}
 	
-	if(tempDist2 < 5f)
+	if(fDistToBottomBumper < 5f)
 		{
 		recenterRoadmap =true;
 		}
