@@ -109,9 +109,7 @@ public class Block : MonoBehaviour
 
 	public void NumberDebug( int i )
 	{
-		int num = i;
-		
-		iGemNumber = num;
+		iGemNumber = i;
 	}
 	
 	public void ChangeState( BlockState bs, float waittime )
@@ -728,7 +726,7 @@ public class Block : MonoBehaviour
 	
 	public void SpawnParticles()
 	{
-		GameObject rockparticles = (GameObject)Instantiate(goRockParticles, new Vector3( transform.position.x, transform.position.y, -1), goRockParticles.transform.rotation);
+		Instantiate(goRockParticles, new Vector3( transform.position.x, transform.position.y, -1), goRockParticles.transform.rotation);
 	}
 	
 	

@@ -73,8 +73,6 @@ public class Gather : MonoBehaviour
 
     public void Reset(int iLevel)
     {
-        bool bEndless = true;
-
         iCollected = 0;
         iTotalAmountToGather = 0;
 
@@ -88,7 +86,7 @@ public class Gather : MonoBehaviour
         {
             SetGatherIcons();
         }
-        else if (RM3.bEndlessMode == bEndless)
+        else if (RM3.bEndlessMode)
         {
             SetGatherIconsEndless();
         }
@@ -202,8 +200,6 @@ public class Gather : MonoBehaviour
 
     public void Collected(int iType, int iAmount)
     {
-        bool bEndless = true;
-
         if (GatherItems[iType].bNeededThisRound && !GatherItems[iType].bDone)
         {
             CollectedSound();
@@ -249,7 +245,7 @@ public class Gather : MonoBehaviour
                 }
             }
         }
-        else if (RM3.bEndlessMode == bEndless)
+        else if (RM3.bEndlessMode)
         {
             // In endless mode every pickup counts, even for items not needed this round.
             iCollected += iAmount;

@@ -26,7 +26,7 @@ public class LevelMenu : MonoBehaviour
 		// Level 1 is shown as 1 / 5 without asking GetLevelInPhase.
 		if ( iLevel == 1 )
 		{
-			tmLevelOrder.text = string.Empty + 1 + " / 5";
+			tmLevelOrder.text = "1 / 5";
 		}
 		if ( iLevel != 1 )
 		{

@@ -382,9 +382,6 @@ public class MATCHTHREE : MonoBehaviour
 	
 	void CheckForChains()//filled empty blocks
 	{
-		// Constant true so that true can serve as a switch case label.
-		const bool bIfTrue = true;//if a switch needs to know if something bool is true
-		
 		if(bDebug)
 		{
 			print("CheckForChains()");
@@ -438,14 +435,14 @@ public class MATCHTHREE : MonoBehaviour
 								     WaitToShowHints();
 							     }
 							    break;
-								 case bIfTrue:
+								 case true:
 								   ChangeState(GameStateM3.GameOver, 0);//game is over
 								 break;
 							 	}
 							 
 		     break;
 		     
-		     case bIfTrue://chain was foundd
+		     case true://chain was foundd
 				     // Reset here because Checking only ever sets this flag, never clears it.
 				     bFoundChain = false;
 				     ClearSelection();
@@ -947,7 +944,6 @@ public class MATCHTHREE : MonoBehaviour
 
 	public void ShowChains()//turn on find and replace  destroy things.
 	{
-		const bool bTrue = true;
 		if(bDebug)
 		{
 			print("ShowChains()");
@@ -1055,7 +1051,7 @@ public class MATCHTHREE : MonoBehaviour
 				
 				break;
 				
-				case bTrue:
+				case true:
 						iEndlessModeMatches ++;//same as above but increases stone  chance
 						if(iEndlessModeMatches >= 10)
 						{
@@ -1136,7 +1132,6 @@ public class MATCHTHREE : MonoBehaviour
 	/// </summary>
 	public void SpawnChainPoints()
 	{
-		const bool bTrue = true;
 		if(bDebug)
 		{
 			print("SpawnChainPoints()");
@@ -1165,7 +1160,7 @@ public class MATCHTHREE : MonoBehaviour
 							RM3.AddPoints(iMatches, iPOW, iGem);							
 						}
 					break;
-					case bTrue:
+					case true:
 						break;
 				}
 			}
@@ -1187,7 +1182,7 @@ public class MATCHTHREE : MonoBehaviour
 						
 						}
 					break;
-					case bTrue:
+					case true:
 						break;
 				}
 			}

@@ -37,17 +37,17 @@ public class PauseMenu : MonoBehaviour
 			if(MainMenuButton[i] != null)
 			{
 				// Empty slots in the array are skipped rather than wired.
-				MainMenuButton[i].dButtonUp += new Button3D.DButtonUp(MainMenu);
+				MainMenuButton[i].dButtonUp += MainMenu;
 			}
 		}
 		
-		TutorialButton.dButtonUp += new Button3D.DButtonUp(OpenTutorial);
+		TutorialButton.dButtonUp += OpenTutorial;
 		
-		RestartButton.dButtonUp += new Button3D.DButtonUp(RestartGame);
-		ResumeButton.dButtonUp += new Button3D.DButtonUp(ResumeGame);
+		RestartButton.dButtonUp += RestartGame;
+		ResumeButton.dButtonUp += ResumeGame;
 		PauseMenuButton.dButtonUp -= OpenPauseMenu;
-		PauseMenuButton.dButtonUp += new Button3D.DButtonUp(OpenPauseMenu);
-		GameWinButton.dButtonUp += new Button3D.DButtonUp(GameWin);
+		PauseMenuButton.dButtonUp += OpenPauseMenu;
+		GameWinButton.dButtonUp += GameWin;
 				
 		SoundSlider.SetSliderValue(GLOBAL.FSoundVolume);
 		MusicSlider.SetSliderValue(GLOBAL.FMusicVolume);

@@ -370,7 +370,7 @@ public class RULES_MATCHTHREE : MonoBehaviour
 		}
 		
 		// Fraction left, e.g. 12 of 30 gives 0.4.
-		MoveMeter.SetHealth((float)iMovesLeft/(float)iMovesTotal);
+		MoveMeter.SetHealth((float)iMovesLeft/iMovesTotal);
 		
 		tmMoveLimit.text = "" + iMovesLeft;
 		tmMoveLimit_Shadow.text = "" + iMovesLeft;

@@ -65,12 +65,12 @@ public class Slider : MonoBehaviour
 			// Clamps the handle to the track ends.
 			if(transform.position.x < trLeft.position.x)
 			{
-				ExtensionMethods.SetPosition(this.transform, "x", trLeft.position.x);
+				transform.SetPosition("x", trLeft.position.x);
 			}
 			if(transform.position.x > trRight.position.x)
 			{
 				transform.position = trRight.position;
-				ExtensionMethods.SetPosition(this.transform, "x", trRight.position.x);
+				transform.SetPosition("x", trRight.position.x);
 			}
 		}
 		if(Input.GetMouseButtonUp(0) && bButtonDown == true)
