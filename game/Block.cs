@@ -518,7 +518,7 @@ public class Block : MonoBehaviour
 	
 	public bool MatchCheck()
 	{
-		bool		iFound = false;
+		bool		bFound = false;
 		MATCHTHREE  M3 = MATCHTHREE.M3;
 		int 		ver = 0;
 		int 		hor = 0;
@@ -577,10 +577,10 @@ public class Block : MonoBehaviour
 		// RandomGem rolls again.
 		if ( ver >= 2 || hor >= 2 )
 		{	
-			iFound = true;
+			bFound = true;
 		}
 		
-		return iFound;
+		return bFound;
 	}
 	
 	public void PowerUp( int gemnum )

@@ -746,25 +746,25 @@ public class MATCHTHREE : MonoBehaviour
 	/// </summary>
 	public int GetSpawnPos(int i)
 	{
-		int iwhichrow = 0;
+		int iwhichcolumn = 0;
 		int iemptyBlocks = 0;
 		int j = 0;
 		while(j < goSpawnBlocks.Length)
 		{
 			if(i >= j)
 			{
-				iwhichrow = j / iRows;
+				iwhichcolumn = j / iRows;
 			}
 			j += iRows;
 		}
 		for(int k = 0; k < iRows; k++)
 		{
-			if(goBlocks[iwhichrow * iRows + k] == null)
+			if(goBlocks[iwhichcolumn * iRows + k] == null)
 			{
 				iemptyBlocks++;
 			}
 		}
-		return iwhichrow * iRows + (iRows -1) - (iemptyBlocks - 1);
+		return iwhichcolumn * iRows + (iRows -1) - (iemptyBlocks - 1);
 	}
 	
 	public void ClearSpawnBlocks()
@@ -954,8 +954,8 @@ public class MATCHTHREE : MonoBehaviour
 		bool bTrash = false;
 		int TrashCount = 0;
 		
-		bool bChained = false;
-		int ChainCount = 0;
+		bool bCloud = false;
+		int CloudCount = 0;
 		
 		for(int i = 0; i < VerticalChains.Count; i++)
 		{
@@ -976,8 +976,8 @@ public class MATCHTHREE : MonoBehaviour
 						// costs extra moves below.
 						if(b.iGemNumber == 4)
 						{
-							bChained= true;
-							ChainCount++;
+							bCloud= true;
+							CloudCount++;
 						}
 						if(b.iGemNumber == 0)
 						{
@@ -1006,8 +1006,8 @@ public class MATCHTHREE : MonoBehaviour
 						
 						if(b.iGemNumber == 4)
 						{
-							bChained= true;
-							ChainCount++;
+							bCloud= true;
+							CloudCount++;
 						}
 						
 						if(b.iGemNumber == 0)
@@ -1033,9 +1033,9 @@ public class MATCHTHREE : MonoBehaviour
 								iStoryModeMatches = 0;
 							}
 							
-							if(bChained)
+							if(bCloud)
 							{
-								switch(ChainCount)
+								switch(CloudCount)
 								{
 									case 3:
 										RM3.UseMove(2);
@@ -1058,9 +1058,9 @@ public class MATCHTHREE : MonoBehaviour
 							iEndlessModeMatches = 0;
 						}
 				
-						if(bChained)
+						if(bCloud)
 						{
-							switch(ChainCount)
+							switch(CloudCount)
 							{
 								case 3:
 									RM3.UseMove(2);

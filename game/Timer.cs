@@ -8,7 +8,7 @@ public class Timer : MonoBehaviour
 {
     public delegate void DStartKeepingTime();
 
-    public delegate void DStopAttacking();
+    public delegate void DStopKeepingTime();
 
     public delegate void DTimeEvent();
 
@@ -20,7 +20,7 @@ public class Timer : MonoBehaviour
 
     public DTimeEventEnd dTimeEventEnd;
 
-    public DStopAttacking dStopAttacking;
+    public DStopKeepingTime dStopKeepingTime;
 
     public string sName;
 
@@ -53,7 +53,7 @@ public class Timer : MonoBehaviour
     {
         if (bKeepTime)
         {
-            // A zero interval stops the timer and calls dStopAttacking, and the step ends there.
+            // A zero interval stops the timer and calls dStopKeepingTime, and the step ends there.
             if (fInterval == 0f)
             {
                 StopKeepingTime();
@@ -116,7 +116,7 @@ public class Timer : MonoBehaviour
         fTimer = 0f;
         bWaitForTimeEventToEnd = false;
 
-        if (dStopAttacking != null)
-            dStopAttacking();
+        if (dStopKeepingTime != null)
+            dStopKeepingTime();
     }
 }

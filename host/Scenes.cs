@@ -211,7 +211,7 @@ public static class Scenes
 		Gather g = Make<Gather>("Gather", null, 0, 0, 0);
 		Transform trGatherWindow = Make("GatherWindow", trGame, 0, -7.3f, -2).transform;
 		g.GatherItems = new GatherItem[8];
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < g.GatherItems.Length; i++)
 		{
 			GatherType gt = (GatherType)i;
 			Renderer reIcon = Art("Goal_" + gt, trGatherWindow, -2 + i * 1.5f, 0, 0);

@@ -18,10 +18,10 @@ public class MenuJobsTests
 	static void Swap(int g)
 	{
 		string[] rows = { "0010231", "1230123", "2301230", "3012301", "0123012", "1230123", "2301230" };
-		for (int r = 0; r < 7; r++)
+		for (int r = 0; r < rows.Length; r++)
 		{
 			char[] c = rows[r].ToCharArray();
-			for (int i = 0; i < 7; i++) c[i] = (char)('0' + (c[i] - '0' + g) % 4);
+			for (int i = 0; i < c.Length; i++) c[i] = (char)('0' + (c[i] - '0' + g) % 4);
 			rows[r] = new string(c);
 		}
 		Play.Board(rows);

@@ -38,7 +38,7 @@ public class RulesTests
 	{
 		for (int c = 0; c < Play.M3.iColumns; c++)
 		{
-			for (int r = 0; r < 7; r++) Play.Gem(c, r).iGemNumber = (c + r) % 4;
+			for (int r = 0; r < Play.M3.iRows; r++) Play.Gem(c, r).iGemNumber = (c + r) % 4;
 		}
 	}
 
@@ -247,7 +247,7 @@ public class RulesTests
 		int events = 0, ends = 0, stops = 0;
 		t.dTimeEvent += () => events++;
 		t.dTimeEventEnd += () => ends++;
-		t.dStopAttacking += () => stops++;
+		t.dStopKeepingTime += () => stops++;
 		t.fInterval = .09f;
 		t.StartKeepingTime();
 		Engine.Run(.28f);
