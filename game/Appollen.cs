@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// Plain serializable data holder with string fields only.
-/// </summary>
 [Serializable()]
 public class Appollen
 {

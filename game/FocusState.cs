@@ -1,6 +1,3 @@
-/// <summary>
-/// None is 0, so an unset field of this type reads as None.
-/// </summary>
 public enum FocusState
 {
 	None,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Setup is 0 and so is the default. None is last, not the default.
-/// </summary>
 public enum GameStateM3
 {
 	Setup,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Berries is value 0 and the default. None is the last value.
-/// </summary>
 public enum GatherType
 {
 	Berries,
